@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
+using System.Linq;
 namespace Json
 {
     class Program
@@ -13,7 +14,8 @@ namespace Json
 
             var token = JToken.Parse(File.ReadAllText(filePath));
 
-            var tokens = token.SelectTokens(expression);
+            // Taken whole first, since SET changes the arrays that a lazy selection walks.
+            var tokens = token.SelectTokens(expression).ToList();
             switch (methodName)
             {
                 case "GET":

@@ -5,7 +5,7 @@
  * failure it puts the old token back and returns null. Objects become Hashtable, arrays ArrayList,
  * strings string, numbers double and true/false bool. JSON null travels as Undefined while
  * parsing, because null already means failure. The constructor parses at once, and the Get methods
- * read the stored top-level table.
+ * read the stored top-level table. Parse() parses again from the start.
  */
 using System;
 using System.Collections;
@@ -21,6 +21,7 @@ namespace JsonHelper
     public class Parser
     {
         private Token token;
+        private Token start;
         System.Collections.Hashtable tempHashtable;
 
         private System.Collections.ArrayList parse_array()
@@ -149,9 +150,9 @@ namespace JsonHelper
             }
             else if (this.token.Type == Token.Types.Number)
             {
-                // Every number, integer or not, becomes a double, parsed with the current
-                // culture's format settings.
-                return Double.Parse(this.token.Value);
+                // Every number, integer or not, becomes a double, parsed with the invariant culture,
+                // since JSON numbers always use a point.
+                return Double.Parse(this.token.Value, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // Not a scalar: rewind so that parse_object and parse_array each take their own first
@@ -176,7 +177,7 @@ namespace JsonHelper
         public Parser(string s)
         {
             //由于语法分析的原因 故需要加上 ":"
-            token = new Token(":" + s);
+            token = start = new Token(":" + s);
             this.Parse();
         }
 
@@ -186,6 +187,9 @@ namespace JsonHelper
         /// <returns></returns>
         public Hashtable Parse()
         {
+            // Each call starts again from the first token, so Parse() may be called after the
+            // constructor's own parse.
+            this.token = start;
             tempHashtable = this.parse_object();
             // Null is returned on a token error or on leftover text after the closing brace, as in
             // "{}x". tempHashtable still keeps what parse_object built, and the Get methods read

@@ -217,9 +217,8 @@ namespace JsonHelper
                     }
                     else if (colType == "Boolean")
                     {
-                        // Booleans are bare true or false; a DBNull writes nothing after the
-                        // colon.
-                        jsonBuilder.AppendFormat("\"{0}\":{1}", EscapeJsonString(colName), (row.IsNull(colName) ? "" : (row[colName].ToString().ToLower())));
+                        // Booleans are bare true or false; a DBNull writes null.
+                        jsonBuilder.AppendFormat("\"{0}\":{1}", EscapeJsonString(colName), (row.IsNull(colName) ? "null" : (row[colName].ToString().ToLower())));
                     }
                     else
                     {

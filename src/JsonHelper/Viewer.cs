@@ -132,7 +132,8 @@ namespace JsonHelper
         {
             StringBuilder sb = new StringBuilder();
 
-            using (StringWriter writer = new StringWriter(sb))
+            // The invariant culture prints doubles with a point, as JSON writes them.
+            using (StringWriter writer = new StringWriter(sb, System.Globalization.CultureInfo.InvariantCulture))
             {
                 if (hashtable != null)
                 {
