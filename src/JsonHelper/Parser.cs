@@ -177,7 +177,7 @@ namespace JsonHelper
         public Parser(string s)
         {
             //由于语法分析的原因 故需要加上 ":"
-            token = start = new Token(":" + s);
+            start = new Token(":" + s);
             this.Parse();
         }
 
