@@ -215,8 +215,8 @@ namespace JsonHelper
             {
                 if (tempHashtable.ContainsKey(key))
                 {
-                    string result = tempHashtable[key].ToString();
-                    // An empty string counts as missing and gives the default.
+                    string result = Convert.ToString(tempHashtable[key]);
+                    // An empty string or a null value counts as missing and gives the default.
                     return result == "" ? returnValue : result;
                 }
             }

@@ -1,12 +1,14 @@
 /*
- * Turns .NET values into JSON-style text. ToJSON dispatches on the runtime type. Arrays recurse
- * element by element, numbers and booleans go out bare, and text-like values go in single quotes.
+ * Turns .NET values into JSON-style text. ToJSON dispatches on the runtime type. Arrays and other
+ * collections recurse element by element, numbers and booleans go out bare, and text-like values go
+ * in single quotes.
  * [Serializable] types are written as objects through PropsFieldsToJSON, which calls ToJSON again
  * for every public property and field. These two append to the caller's StringBuilder, so one
  * builder collects the whole nested result. DataTableToJSON builds its own array of row objects,
  * with double-quoted keys and values escaped by EscapeJsonString.
  */
 using System;
+using System.Collections;
 using System.Data;
 using System.Web;
 using System.Web.Security;
@@ -39,10 +41,10 @@ namespace JsonHelper
             }
 
             Type t = o.GetType();
-            if (t.IsArray)
+            if (o is ICollection)
             {
-                //array
-                Array arr = (Array)o;
+                //array, or a list or other collection, written as an array of its elements
+                Array arr = o as Array ?? new ArrayList((ICollection)o).ToArray();
                 sb.Append("[");
                 for (int i = 0; i < arr.Length; i++)
                 {
@@ -116,10 +118,10 @@ namespace JsonHelper
             {
                 sb.Append("'" + o.ToString().Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\'", "\\\'") + "'");
             }
-            else if (t == typeof(Guid))
+            else if (t == typeof(Guid) || t == typeof(DateTime) || t == typeof(DateTimeOffset) || t == typeof(TimeSpan))
             {
-                // Guid and enum text is quoted without escaping; an enum is written as its
-                // ToString text, normally the member name.
+                // Guid, date, time and enum text is quoted without escaping; an enum is written as
+                // its ToString text, normally the member name.
                 sb.Append("'" + o.ToString() + "'");
             }
             else if (t.IsEnum)
@@ -128,8 +130,8 @@ namespace JsonHelper
             }
             else if (t.IsSerializable)
             {
-                // Primitives, string, Guid and enums are also serializable, so they must be tested
-                // above; only other [Serializable] types reach this object branch.
+                // Primitives, string, Guid, dates, times and enums are also serializable, so they must
+                // be tested above; only other [Serializable] types reach this object branch.
                 sb.Append("{");
                 PropsFieldsToJSON(ref sb, o);
                 sb.Append("}");
@@ -161,9 +163,9 @@ namespace JsonHelper
                     continue;
                 else
                 {
-                    // With writeSeperator true, a comma separates this output from members the
-                    // caller has already written.
-                    if (i == 0 && writeSeperator) sb.Append(",");
+                    // A comma goes before every written property but the first, and before the first
+                    // too when writeSeperator asks to separate it from the caller's members.
+                    if (Processed || writeSeperator) sb.Append(",");
                     Processed = true;
                     sb.Append("'" + proper[i].Name + "':");
 
@@ -178,10 +180,6 @@ namespace JsonHelper
                     catch (Exception)
                     {
                         sb.Append("null");
-                    }
-                    if (i < proper.Length - 1)
-                    {
-                        sb.Append(",");
                     }
                 }
             }

@@ -44,7 +44,7 @@ namespace JsonHelper
                     }
                     else if (it is bool || it is double)
                     {
-                        writer.WriteLine("{0}  {1}{2}", prefix, it, comma);
+                        writer.WriteLine("{0}  {1}{2}", prefix, it is bool ? it.ToString().ToLower() : it, comma);
                     }
                     else if (it is ArrayList)
                     {
@@ -99,7 +99,7 @@ namespace JsonHelper
                     }
                     else if (it.Value is bool || it.Value is double)
                     {
-                        writer.WriteLine("{0}  \"{1}\" : {2}{3}", prefix, it.Key, it.Value, comma);
+                        writer.WriteLine("{0}  \"{1}\" : {2}{3}", prefix, it.Key, it.Value is bool ? it.Value.ToString().ToLower() : it.Value, comma);
                     }
                     else if (it.Value is ArrayList)
                     {

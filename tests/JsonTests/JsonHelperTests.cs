@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -68,7 +69,7 @@ namespace JsonTests
         public void ViewerShowsTheTree()
         {
             var parser = new Parser("{\"a\":[1.5,{\"b\":null},[],{},\"s\",true]}");
-            Assert.Equal("{\n  \"a\" : [\n    1.5,\n    {\n      \"b\" : null\n    },\n    [],\n    {},\n    \"s\",\n    True\n  ]\n}\n",
+            Assert.Equal("{\n  \"a\" : [\n    1.5,\n    {\n      \"b\" : null\n    },\n    [],\n    {},\n    \"s\",\n    true\n  ]\n}\n",
                 Viewer.show(parser.Parse()).Replace("\r", ""));
             Assert.Equal("{}\n", Viewer.show(new Parser("{}").Parse()).Replace("\r", ""));
             Assert.Equal("Invalid object.\n", Viewer.show(new Parser("[1]").Parse()).Replace("\r", ""));
@@ -79,14 +80,15 @@ namespace JsonTests
         {
             public string Name { get; set; }
             public int[] Values;
+            public TimeSpan Took;
         }
 
         [Fact]
         public void ToJsonWritesValues()
         {
             var sb = new StringBuilder();
-            ToJson.ToJSON(ref sb, new object[] { 1, 2.5, "it's", null, false, new Item { Name = "a\\b", Values = new[] { 1, 2 } } });
-            Assert.Equal("[1,2.5,'it\\'s',null,false,{'Name':'a\\\\b','Values':[1,2]}]", sb.ToString());
+            ToJson.ToJSON(ref sb, new object[] { 1, 2.5, "it's", null, false, new Item { Name = "a\\b", Values = new[] { 1, 2 }, Took = TimeSpan.FromMinutes(90) }, new List<int> { 3 } });
+            Assert.Equal("[1,2.5,'it\\'s',null,false,{'Name':'a\\\\b','Values':[1,2],'Took':'01:30:00'},[3]]", sb.ToString());
         }
 
         [Fact]
