@@ -158,15 +158,14 @@ namespace JsonHelper
             // Not a scalar: rewind so that parse_object and parse_array each take their own first
             // step onto the bracket.
             this.token = old;
-            object result = null;
-            object ho = (result = this.parse_object());
-            if (ho != null)
+            object result = this.parse_object();
+            if (result != null)
             {
                 return result;
             }
 
-            object to = (result = this.parse_array());
-            if (to != null)
+            result = this.parse_array();
+            if (result != null)
             {
                 return result;
             }
@@ -225,14 +224,14 @@ namespace JsonHelper
 
         public DateTime GetDateTimeParse(string key, DateTime returnValue)
         {
-            object str = this.GetParse(key);
-            return str == null ? returnValue : Convert.ToDateTime(str);
+            object value = this.GetParse(key);
+            return value == null ? returnValue : Convert.ToDateTime(value);
         }
 
         public bool GetBooleanParse(string key, bool returnValue)
         {
-            object str = this.GetParse(key);
-            if (str == null)
+            object value = this.GetParse(key);
+            if (value == null)
             {
                 return returnValue;
             }
@@ -241,27 +240,27 @@ namespace JsonHelper
                 // A number 1 parsed as a double prints as "1", so the numbers 1 and 0 map here
                 // just like the strings "1" and "0". Other values go to Convert.ToBoolean, where
                 // "true" or 2.0 gives true.
-                if (str.ToString() == "1")
+                if (value.ToString() == "1")
                 {
                     return true;
                 }
-                else if (str.ToString() == "0")
+                else if (value.ToString() == "0")
                 {
                     return false;
                 }
                 else
                 {
-                    return Convert.ToBoolean(str);
+                    return Convert.ToBoolean(value);
                 }
             }
         }
 
         public int GetIntParse(string key, int returnValue)
         {
-            object str = this.GetParse(key);
+            object value = this.GetParse(key);
             // Convert.ToInt32 rounds a double to the nearest even integer on a tie, so 2.5 gives 2
             // and 3.5 gives 4. A numeric string such as "12" is also accepted.
-            return str == null ? returnValue : Convert.ToInt32(str);
+            return value == null ? returnValue : Convert.ToInt32(value);
         }
     }
 }

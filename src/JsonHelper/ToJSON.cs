@@ -59,11 +59,11 @@ namespace JsonHelper
             }
             else if (t == typeof(byte))
             {
-                sb.Append(((byte)o).ToString());
+                sb.Append(o.ToString());
             }
             else if (t == typeof(sbyte))
             {
-                sb.Append(((sbyte)o).ToString());
+                sb.Append(o.ToString());
             }
             else if (t == typeof(short))
             {
