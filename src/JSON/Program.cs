@@ -19,12 +19,12 @@ namespace Json
             switch (methodName)
             {
                 case "GET":
-                    bool first = false;
+                    bool written = false;
                     foreach (var t in tokens)
                     {
-                        if (first)
+                        if (written)
                             Console.WriteLine();
-                        else first = true;
+                        else written = true;
                         Console.Write(t);
                     }
                     break;
